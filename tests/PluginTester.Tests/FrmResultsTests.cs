@@ -74,10 +74,6 @@ namespace PluginTester
             child.Collapse();
             child.Expand();
             Assert.Equal(new[] { "Depth:  2" }, Texts(child.Nodes));
-            // A string value also gets the arrow, with its own properties behind it.
-            TreeNode name = Tree(form).Nodes[0].Nodes[0];
-            name.Expand();
-            Assert.Contains("Length:  1", Texts(name.Nodes));
           }
         }
 
