@@ -105,7 +105,8 @@ namespace PluginTester
           {
             IEnumerable rpc = ResultProperty as IEnumerable;
             IEnumerator en2 = rpc.GetEnumerator();
-            en2.Reset();
+            // A fresh enumerator already starts before the first item; a lazily generated one cannot Reset.
+            try { en2.Reset(); } catch (NotSupportedException) { }
             // i counts null items as well, so each label matches the item's position.
             int i = 0;
             while(en2.MoveNext())

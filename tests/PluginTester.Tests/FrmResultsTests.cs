@@ -39,6 +39,11 @@ namespace PluginTester
           return nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
         }
 
+        static IEnumerable Lazy()
+        {
+          yield return new Inner();
+        }
+
         [Fact]
         public void ObjectResultIsShownAsPropertyTreeWithItems()
         {
@@ -60,6 +65,9 @@ namespace PluginTester
             Assert.Empty(root.Nodes[4].Nodes);
             Assert.NotEmpty(console.ToString());
           }
+          // A lazily generated sequence, whose enumerator cannot Reset, still lists its items.
+          using (frmResults lazy = new frmResults(Lazy()))
+            Assert.Equal("[0]  PluginTester.Inner", Texts(Tree(lazy).Nodes[0].Nodes).Last());
         }
 
         [Fact]
