@@ -96,7 +96,7 @@ namespace PluginTester
             {
               // Indexed properties throw when read with no index arguments. Those, and any getter
               // that throws, are logged and left out of the tree.
-              System.Console.WriteLine(exception.Message.ToString());
+              System.Console.WriteLine(exception.Message);
             }
           }
 
