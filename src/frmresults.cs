@@ -61,7 +61,7 @@ namespace PluginTester
           while (en.MoveNext())
           {
             PropertyInfo p = en.Current as PropertyInfo;
-            object pt = null;
+            object pValue = null;
             Type pType = null;
 
             
@@ -76,8 +76,8 @@ namespace PluginTester
               }
               else
               {
-                pt = p.GetValue(ResultProperty, null);
-                pType = pt.GetType();
+                pValue = p.GetValue(ResultProperty, null);
+                pType = pValue.GetType();
                 
                 pNode = new TreeNode(p.Name + ":  " + p.GetValue(ResultProperty, null).ToString());
                 pNode.Tag =  p.GetValue(ResultProperty, null);
@@ -103,8 +103,8 @@ namespace PluginTester
           //If this is Array
           if (t.IsArray || t.GetInterface("System.Collections.IEnumerable") != null)
           {
-            IEnumerable rpc = ResultProperty as IEnumerable;
-            IEnumerator en2 = rpc.GetEnumerator();
+            IEnumerable collection = ResultProperty as IEnumerable;
+            IEnumerator en2 = collection.GetEnumerator();
             // A fresh enumerator already starts before the first item; a lazily generated one cannot Reset.
             try { en2.Reset(); } catch (NotSupportedException) { }
             // i counts null items as well, so each label matches the item's position.
